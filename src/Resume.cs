@@ -1,0 +1,11 @@
+using UnityEngine;
+public class Resume : MonoBehaviour
+{
+	/// <summary>
+	/// Start runs only once, so later reactivation keeps it visible.
+	/// </summary>
+	private void Start()
+	{
+		base.gameObject.SetActive(false);
+	}
+}
