@@ -253,7 +253,6 @@ namespace UnityEngine {
 
 	public struct Ray {
 		public Vector3 origin;
-		public Vector3 direction;
 	}
 
 	public struct RaycastHit {
@@ -270,7 +269,7 @@ namespace UnityEngine {
 
 		// a screen point is measured in world units from the camera's centre; the ray runs along +z
 		public Ray ScreenPointToRay (Vector3 position) {
-			return new Ray() { origin = transform.position + new Vector3(position.x, position.y, 0), direction = new Vector3(0, 0, 1) };
+			return new Ray() { origin = transform.position + new Vector3(position.x, position.y, 0) };
 		}
 	}
 
