@@ -134,17 +134,15 @@ public class GameManager : MonoBehaviour {
 	void Update () {
 
 		if((sceneNo == 1) && (!isGameReady)){
-			i++;
-			// Frame counter times current frame time only approximates 0.5 seconds; it drifts when
-			// the frame rate varies.
-			if(i*Time.deltaTime > 0.5f){
+			i += Time.deltaTime;
+			if(i > 0.5f){
 				isGameReady = true;
 			}
 		}
 
 		if(isResume){
-			i2++;
-			if(Time.deltaTime * i2 > 0.5f){
+			i2 += Time.deltaTime;
+			if(i2 > 0.5f){
 				resume.SetActive(false);
 				isPaused = false;
 				i2 = 0;
@@ -597,6 +595,7 @@ public class GameManager : MonoBehaviour {
 		if(!b){
 			isGameover = false;
 			gameoverGui.SetActive(false);
+			lifeSaverSave.SetActive(false);
 			ShowHomeAndRestart(false);
 			egg.renderer.enabled = true;
 		} else {
@@ -626,8 +625,8 @@ public class GameManager : MonoBehaviour {
 
 	public void ClickLifeSave () {
 
-		// Using a life saver restores 3 lives and hides the game-over screen; the egg is already
-		// back on its basket.
+		// Using a life saver restores 3 lives and hides the game-over screen and this button; the
+		// egg is already back on its basket.
 		lives = 3;
 		PrintLives ();
 		

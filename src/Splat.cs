@@ -14,11 +14,11 @@ public class Splat : MonoBehaviour {
 		
 		if(renderSplat){
 
-			// Counts frames times the current frame time, so splatDuration is only roughly in
-			// seconds; the counter resets for the next splat.
-			i++;
+			// Adds up the frame times, so splatDuration is in seconds; the counter resets for the
+			// next splat.
+			i += Time.deltaTime;
 
-			if(i*Time.deltaTime > splatDuration){
+			if(i > splatDuration){
 				gameObject.renderer.enabled = false;
 				renderSplat = false;
 				i = 0;
