@@ -42,9 +42,9 @@ public class GameManager : MonoBehaviour {
 	private AudioSource audioBackground; // default audio
 	private GameObject gameoverGui;
 	
-	private float i; // game ready
-	private float i2; // resume
-	private float i3; // share social
+	private float gameReadyTimer; // game ready
+	private float resumeTimer; // resume
+	private float shareTimer; // share social
 	
 	private bool isResume;
 	private bool isShare;
@@ -134,25 +134,25 @@ public class GameManager : MonoBehaviour {
 	void Update () {
 
 		if((sceneNo == 1) && (!isGameReady)){
-			i += Time.deltaTime;
-			if(i > 0.5f){
+			gameReadyTimer += Time.deltaTime;
+			if(gameReadyTimer > 0.5f){
 				isGameReady = true;
 			}
 		}
 
 		if(isResume){
-			i2 += Time.deltaTime;
-			if(i2 > 0.5f){
+			resumeTimer += Time.deltaTime;
+			if(resumeTimer > 0.5f){
 				resume.SetActive(false);
 				isPaused = false;
-				i2 = 0;
+				resumeTimer = 0;
 				isResume = false;
 			}
 		}
 		
 		if(isShare){
-			i3++;
-			if(Time.deltaTime * i3 > 3f){
+			shareTimer++;
+			if(Time.deltaTime * shareTimer > 3f){
 				isShare = false;
 			}
 		}
@@ -347,7 +347,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	// life saver - add - minus - set the fixed num
-	public void SetLifeSaver (string operation, int i) {
+	public void SetLifeSaver (string operation, int number) {
 
 		int lifeSaver = PlayerPrefs.GetInt("Life Saver");
 		int newLifeSaver = 0;
@@ -373,7 +373,7 @@ public class GameManager : MonoBehaviour {
 
 			case "fix":
 
-			PlayerPrefs.SetInt("Life Saver", i);
+			PlayerPrefs.SetInt("Life Saver", number);
 			break;
 
 		}
@@ -400,19 +400,19 @@ public class GameManager : MonoBehaviour {
 		int points;
 		for(int i = 0; i < levelNo; i++){
 			
-			GameObject eggButket = Instantiate(level, new Vector3(0, (i + countLevels + 0) * 8f, 0), Quaternion.identity) as GameObject;
+			GameObject eggBasket = Instantiate(level, new Vector3(0, (i + countLevels + 0) * 8f, 0), Quaternion.identity) as GameObject;
 			
 			// first egg basket
 			if((countLevels == 0) && (i == 0)) {
 				// The very first basket is where the egg starts; it gets no animation, points or
 				// bonus.
-				eggScript.eggBasket = eggButket;
+				eggScript.eggBasket = eggBasket;
 				
 			} else {
 			// the rest egg basket animations
 				GetLevel(out anim, out points);
 			
-				Transform basketParent = eggButket.transform.FindChild("basket_parent");
+				Transform basketParent = eggBasket.transform.FindChild("basket_parent");
 				// assign animation
 				basketParent.animation.AddClip(anim, anim.name);
 				basketParent.animation.Play(anim.name);
@@ -520,8 +520,8 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-	public void ClickRestartConfirm (bool b) {
-		if(b){
+	public void ClickRestartConfirm (bool confirmed) {
+		if(confirmed){
 			// timeScale is set to 0, then ClickResume sets it back to 1 before loading, so the new
 			// scene starts unpaused.
 			Time.timeScale = 0;
@@ -540,8 +540,8 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-	public void ClickGotoMainMenuConfirm (bool b) {
-		if(b){
+	public void ClickGotoMainMenuConfirm (bool confirmed) {
+		if(confirmed){
 			Time.timeScale = 0;
 			isPaused = true;
 			ClickResume();
@@ -575,8 +575,8 @@ public class GameManager : MonoBehaviour {
 		HideHomeAndRestart();
 	}
 
-	private void ShowHomeAndRestart(bool b = true){
-		if(!b) {
+	private void ShowHomeAndRestart(bool show = true){
+		if(!show) {
 			restartButton.SetActive(false);
 			homeButton.SetActive(false);
 		} else {
@@ -591,8 +591,8 @@ public class GameManager : MonoBehaviour {
 		homeButton.SetActive(false);
 	}
 
-	private void GameOver(bool b = true){
-		if(!b){
+	private void GameOver(bool over = true){
+		if(!over){
 			isGameover = false;
 			gameoverGui.SetActive(false);
 			lifeSaverSave.SetActive(false);
@@ -635,12 +635,12 @@ public class GameManager : MonoBehaviour {
 		GameOver(false);
 	}
 
-	private void moveHowCamera(string a){
-		if (a == "prev"){
+	private void moveHowCamera(string direction){
+		if (direction == "prev"){
 			howSlide-=10;
 		}
 		
-		if (a == "next") {
+		if (direction == "next") {
 			howSlide+=10;
 		}
 

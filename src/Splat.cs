@@ -3,7 +3,7 @@ using UnityEngine;
 public class Splat : MonoBehaviour {
 
 	private bool renderSplat = false;
-	private float i = 0;
+	private float splatTimer = 0;
 	public float splatDuration = 1f;
 
 	void Awake () {
@@ -16,12 +16,12 @@ public class Splat : MonoBehaviour {
 
 			// Adds up the frame times, so splatDuration is in seconds; the counter resets for the
 			// next splat.
-			i += Time.deltaTime;
+			splatTimer += Time.deltaTime;
 
-			if(i > splatDuration){
+			if(splatTimer > splatDuration){
 				gameObject.renderer.enabled = false;
 				renderSplat = false;
-				i = 0;
+				splatTimer = 0;
 			}
 
 		}
