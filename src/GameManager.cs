@@ -400,7 +400,7 @@ public class GameManager : MonoBehaviour {
 		int points;
 		for(int i = 0; i < levelNo; i++){
 			
-			GameObject eggBasket = Instantiate(level, new Vector3(0, (i + countLevels + 0) * 8f, 0), Quaternion.identity) as GameObject;
+			GameObject eggBasket = Instantiate(level, new Vector3(0, (i + countLevels) * 8f, 0), Quaternion.identity) as GameObject;
 			
 			// first egg basket
 			if((countLevels == 0) && (i == 0)) {
@@ -417,7 +417,7 @@ public class GameManager : MonoBehaviour {
 				basketParent.animation.AddClip(anim, anim.name);
 				basketParent.animation.Play(anim.name);
 				
-				Basket basketScript = basketParent.transform.FindChild("basket").GetComponent<Basket>();
+				Basket basketScript = basketParent.FindChild("basket").GetComponent<Basket>();
 				
 				// assign score
 				basketScript.scorePoints = points;
@@ -484,8 +484,7 @@ public class GameManager : MonoBehaviour {
 		
 		// levelMode is kept in 1 to 4, so levelType is always set; an empty animation array would
 		// make this throw.
-		int i = Random.Range(0, levelType.Length);
-		anim = levelType[i];
+		anim = levelType[Random.Range(0, levelType.Length)];
 	}
 
 	public void ClickPlay () {

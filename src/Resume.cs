@@ -6,6 +6,6 @@ public class Resume : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }
